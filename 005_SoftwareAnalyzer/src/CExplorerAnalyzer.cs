@@ -210,6 +210,24 @@ namespace SoftwareAnalyzer
             }
         }
 
+        // Not implemented, as in the Opera and Safari analyzers.
+        public bool PluginsEmpty
+        {
+            get
+            {
+                throw new NotImplementedException();
+            }
+        }
+
+        // No separate URL error log is checked here, so this reports the cache state, as Opera's does.
+        public bool UrlErrorLogsEmpty
+        {
+            get
+            {
+                return CacheEmpty;
+            }
+        }
+
         /// <summary>
         /// Order matters for callers indexing by position: cache, local app data, favorites,
         /// history, cookies.

@@ -268,6 +268,33 @@ namespace SoftwareAnalyzer
             }
         }
 
+        // Typed addresses are kept in the history file, so this reports the history state.
+        public bool AddressBarEmpty
+        {
+            get
+            {
+                return HistoryEmpty;
+            }
+        }
+
+        // Not implemented, as in the Opera and Safari analyzers.
+        public bool PluginsEmpty
+        {
+            get
+            {
+                throw new NotImplementedException();
+            }
+        }
+
+        // No separate URL error log is checked here, so this reports the cache state, as Opera's does.
+        public bool UrlErrorLogsEmpty
+        {
+            get
+            {
+                return CacheEmpty;
+            }
+        }
+
         /// <summary>
         /// Two entries: the local cache folder and the roaming profile folder; each getter reads
         /// profiles.ini again.
@@ -544,6 +571,33 @@ namespace SoftwareAnalyzer
             get 
             {
                 return !(File.Exists(PathToCookies));
+            }
+        }
+
+        // Typed addresses are kept in the history file, so this reports the history state.
+        public bool AddressBarEmpty
+        {
+            get
+            {
+                return HistoryEmpty;
+            }
+        }
+
+        // Not implemented, as in the Opera and Safari analyzers.
+        public bool PluginsEmpty
+        {
+            get
+            {
+                throw new NotImplementedException();
+            }
+        }
+
+        // No separate URL error log is checked here, so this reports the cache state, as Opera's does.
+        public bool UrlErrorLogsEmpty
+        {
+            get
+            {
+                return CacheEmpty;
             }
         }
 

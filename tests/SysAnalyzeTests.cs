@@ -42,9 +42,9 @@ namespace Tests
         /// <summary>
         /// A program that is not installed is clean whatever it left.
         /// </summary>
-        private static void CleanOnceRemoved(Func<bool> isClean, string program, string trace)
+        private static void CleanOnceRemoved(Func<bool> isClean, string program, Action leaveTrace)
         {
-            Touch(trace);
+            leaveTrace();
             Assert.False(isClean());
             File.Delete(program);
             Assert.True(isClean());
@@ -62,7 +62,7 @@ namespace Tests
             FileFollows(analysis.OperaIsClean, options, Path.Combine(OperaProfile, "opera6.adr"), "Favorites");
             FileFollows(analysis.OperaIsClean, options, Path.Combine(OperaProfile, "global.dat"), "History");
             FileFollows(analysis.OperaIsClean, options, Path.Combine(OperaProfile, "cookies4.dat"), "History");
-            CleanOnceRemoved(analysis.OperaIsClean, program, Path.Combine(OperaProfile, "cookies4.dat"));
+            CleanOnceRemoved(analysis.OperaIsClean, program, () => Touch(Path.Combine(OperaProfile, "cookies4.dat")));
         }
 
         [Fact]
@@ -76,10 +76,8 @@ namespace Tests
                 FollowsOptions(analysis.ExplorerIsClean, options, () => SetValue(Registry.CurrentUser, key, "url1", "http://example.org/"),
                     () => Registry.CurrentUser.DeleteSubKeyTree(key), trace.option);
             }
-            SetValue(Registry.CurrentUser, "Software\\Microsoft\\Internet Explorer\\TypedURLs", "url1", "http://example.org/");
-            Assert.False(analysis.ExplorerIsClean());
-            File.Delete(program);
-            Assert.True(analysis.ExplorerIsClean());
+            CleanOnceRemoved(analysis.ExplorerIsClean, program,
+                () => SetValue(Registry.CurrentUser, "Software\\Microsoft\\Internet Explorer\\TypedURLs", "url1", "http://example.org/"));
         }
 
         [Theory]
@@ -97,7 +95,7 @@ namespace Tests
             FileFollows(isClean, options, Path.Combine(profile, "history.dat"), "History");
             FileFollows(isClean, options, Path.Combine(profile, "cookies.txt"), "Cookies");
             FileFollows(isClean, options, Path.Combine(profile, "downloads.rdf"), "History");
-            CleanOnceRemoved(isClean, program, Path.Combine(profile, "cookies.txt"));
+            CleanOnceRemoved(isClean, program, () => Touch(Path.Combine(profile, "cookies.txt")));
         }
 
         [Fact]
@@ -112,7 +110,7 @@ namespace Tests
             FileFollows(analysis.SafariIsClean, options, Path.Combine(SafariRoaming, "Cookies/Cookies.plist"), "Cookies");
             FileFollows(analysis.SafariIsClean, options, Path.Combine(SafariRoaming, "Downloads.plist"), "History");
             FileFollows(analysis.SafariIsClean, options, Path.Combine(SafariLocal, "cache.db"), "History");
-            CleanOnceRemoved(analysis.SafariIsClean, program, Path.Combine(SafariRoaming, "History.plist"));
+            CleanOnceRemoved(analysis.SafariIsClean, program, () => Touch(Path.Combine(SafariRoaming, "History.plist")));
         }
 
         [Fact]
@@ -127,17 +125,17 @@ namespace Tests
             Assert.False(analysis.YIMIsClean());
             Registry.CurrentUser.DeleteSubKeyTree("SOFTWARE\\Yahoo\\pager\\profiles\\me");
             Assert.True(analysis.YIMIsClean());
-            CleanOnceRemoved(analysis.YIMIsClean, yahoo, Path.Combine(Path.GetDirectoryName(yahoo), "logs/chat.txt"));
+            CleanOnceRemoved(analysis.YIMIsClean, yahoo, () => Touch(Path.Combine(Path.GetDirectoryName(yahoo), "logs/chat.txt")));
 
-            CleanOnceRemoved(analysis.MIMIsClean, InstallMsn(), Path.Combine(LocalAppData, "Microsoft/Messenger/me/contacts.dat"));
-            CleanOnceRemoved(analysis.WinampIsClean, InstallWinamp(), Path.Combine(AppData, "Winamp/winamp.m3u"));
+            CleanOnceRemoved(analysis.MIMIsClean, InstallMsn(), () => Touch(Path.Combine(LocalAppData, "Microsoft/Messenger/me/contacts.dat")));
+            CleanOnceRemoved(analysis.WinampIsClean, InstallWinamp(), () => Touch(Path.Combine(AppData, "Winamp/winamp.m3u")));
 
             string player = InstallWmp();
             Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\MediaPlayer").Close();
             Assert.False(analysis.WMPIsClean());
             Registry.CurrentUser.DeleteSubKeyTree("Software\\Microsoft\\MediaPlayer");
             Assert.True(analysis.WMPIsClean());
-            CleanOnceRemoved(analysis.WMPIsClean, player, Path.Combine(LocalAppData, "Microsoft/Media Player/CurrentDatabase_372.wmdb"));
+            CleanOnceRemoved(analysis.WMPIsClean, player, () => Touch(Path.Combine(LocalAppData, "Microsoft/Media Player/CurrentDatabase_372.wmdb")));
         }
 
         [Fact]

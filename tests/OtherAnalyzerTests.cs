@@ -93,7 +93,8 @@ namespace Tests
             Touch(LocalAppData, "Trash/files/old.txt");
             Assert.False(windows.RecycleBinEmpty);
 
-            // Mono gives no data object for an empty clipboard, which reads as not empty as well.
+            HoldEmptyClipboard();
+            Assert.True(windows.ClipboardEmpty);
             Clipboard.SetText("secret");
             try
             {

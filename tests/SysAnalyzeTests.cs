@@ -150,23 +150,35 @@ namespace Tests
             };
             InstallOpera(); InstallMozilla("Mozilla/Firefox", "firefox.exe"); InstallMozilla("Netscape/Navigator", "navigator.exe");
             InstallSafari(); InstallExplorer(); InstallWinamp(); InstallWmp(); InstallMsn(); InstallYahoo();
+            HoldEmptyClipboard();
             Func<bool>[] groups = { analysis.BrowsersAreClean, analysis.BrowsersAreClean, analysis.BrowsersAreClean, analysis.BrowsersAreClean,
                 analysis.OtherAreClean, analysis.OtherAreClean, analysis.IMAreClean, analysis.IMAreClean };
-            Assert.True(analysis.BrowsersAreClean() && analysis.IMAreClean() && analysis.OtherAreClean());
+            Assert.True(analysis.BrowsersAreClean() && analysis.IMAreClean() && analysis.OtherAreClean() && analysis.WindowsIsClean());
+            Assert.True(analysis.SystemIsClean());
             for (int i = 0; i < traces.Length; i++)
             {
                 Touch(traces[i]);
                 Assert.False(groups[i](), traces[i]);
-                Assert.False(analysis.SystemIsClean());
+                Assert.False(analysis.SystemIsClean(), traces[i]);
                 File.Delete(traces[i]);
                 Assert.True(groups[i](), traces[i]);
+                Assert.True(analysis.SystemIsClean(), traces[i]);
+            }
+            foreach (Action[] trace in new[]
+            {
+                new Action[] { () => SetValue(Registry.CurrentUser, ExplorerKey + "\\RunMRU", "a", "notepad\\1"), () => Registry.CurrentUser.DeleteSubKeyTree(ExplorerKey + "\\RunMRU") },
+                new Action[] { () => Touch(LocalAppData, "Trash/files/old.txt"), () => File.Delete(Path.Combine(LocalAppData, "Trash/files/old.txt")) }
+            })
+            {
+                trace[0]();
+                Assert.False(analysis.WindowsIsClean());
+                Assert.False(analysis.SystemIsClean());
+                trace[1]();
+                Assert.True(analysis.WindowsIsClean());
+                Assert.True(analysis.SystemIsClean());
             }
             SetValue(Registry.CurrentUser, "Software\\Microsoft\\Internet Explorer\\TypedURLs", "url1", "http://example.org/");
             Assert.False(analysis.BrowsersAreClean());
-
-            // Mono gives no data object for an empty clipboard, so Windows never reads clean here,
-            // and neither does the whole system.
-            Assert.False(analysis.WindowsIsClean());
             Assert.False(analysis.SystemIsClean());
         }
     }

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
 
@@ -78,6 +81,17 @@ namespace Tests
                 foreach (var s in subKeys)
                     using (RegistryKey sub = target.CreateSubKey(s.name)) s.putBack(sub);
             };
+        }
+
+        /// <summary>
+        /// Until the test ends, xclip holds the clipboard offering no data: an empty clipboard,
+        /// which Mono gives as a data object with no formats. Without xclip the test fails.
+        /// </summary>
+        protected void HoldEmptyClipboard()
+        {
+            Process xclip = Process.Start(new ProcessStartInfo("xclip", "-quiet -selection clipboard -t application/x-none -i /dev/null") { UseShellExecute = false });
+            restore.Add(() => { if (!xclip.HasExited) xclip.Kill(); xclip.WaitForExit(); });
+            for (int wait = 0; wait < 50 && Clipboard.GetDataObject() == null; wait++) Thread.Sleep(100);
         }
 
         /// <summary>

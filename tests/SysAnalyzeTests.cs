@@ -146,13 +146,14 @@ namespace Tests
                 Path.Combine(OperaProfile, "global.dat"), Path.Combine(MozillaProfile("Mozilla/Firefox"), "history.dat"),
                 Path.Combine(MozillaProfile("Netscape/Navigator"), "history.dat"), Path.Combine(SafariRoaming, "History.plist"),
                 Path.Combine(AppData, "Winamp/winamp.m3u"), Path.Combine(LocalAppData, "Microsoft/Media Player/x.wmdb"),
-                Path.Combine(LocalAppData, "Microsoft/Messenger/me/contacts.dat"), Path.Combine(Root, "Yahoo/Messenger/logs/chat.txt")
+                Path.Combine(LocalAppData, "Microsoft/Messenger/me/contacts.dat"), Path.Combine(Root, "Yahoo/Messenger/logs/chat.txt"),
+                Path.Combine(LocalAppData, "Trash/files/old.txt")
             };
             InstallOpera(); InstallMozilla("Mozilla/Firefox", "firefox.exe"); InstallMozilla("Netscape/Navigator", "navigator.exe");
             InstallSafari(); InstallExplorer(); InstallWinamp(); InstallWmp(); InstallMsn(); InstallYahoo();
             HoldEmptyClipboard();
             Func<bool>[] groups = { analysis.BrowsersAreClean, analysis.BrowsersAreClean, analysis.BrowsersAreClean, analysis.BrowsersAreClean,
-                analysis.OtherAreClean, analysis.OtherAreClean, analysis.IMAreClean, analysis.IMAreClean };
+                analysis.OtherAreClean, analysis.OtherAreClean, analysis.IMAreClean, analysis.IMAreClean, analysis.WindowsIsClean };
             Assert.True(analysis.BrowsersAreClean() && analysis.IMAreClean() && analysis.OtherAreClean() && analysis.WindowsIsClean());
             Assert.True(analysis.SystemIsClean());
             for (int i = 0; i < traces.Length; i++)
@@ -164,19 +165,12 @@ namespace Tests
                 Assert.True(groups[i](), traces[i]);
                 Assert.True(analysis.SystemIsClean(), traces[i]);
             }
-            foreach (Action[] trace in new[]
-            {
-                new Action[] { () => SetValue(Registry.CurrentUser, ExplorerKey + "\\RunMRU", "a", "notepad\\1"), () => Registry.CurrentUser.DeleteSubKeyTree(ExplorerKey + "\\RunMRU") },
-                new Action[] { () => Touch(LocalAppData, "Trash/files/old.txt"), () => File.Delete(Path.Combine(LocalAppData, "Trash/files/old.txt")) }
-            })
-            {
-                trace[0]();
-                Assert.False(analysis.WindowsIsClean());
-                Assert.False(analysis.SystemIsClean());
-                trace[1]();
-                Assert.True(analysis.WindowsIsClean());
-                Assert.True(analysis.SystemIsClean());
-            }
+            SetValue(Registry.CurrentUser, ExplorerKey + "\\RunMRU", "a", "notepad\\1");
+            Assert.False(analysis.WindowsIsClean());
+            Assert.False(analysis.SystemIsClean());
+            Registry.CurrentUser.DeleteSubKeyTree(ExplorerKey + "\\RunMRU");
+            Assert.True(analysis.WindowsIsClean());
+            Assert.True(analysis.SystemIsClean());
             SetValue(Registry.CurrentUser, "Software\\Microsoft\\Internet Explorer\\TypedURLs", "url1", "http://example.org/");
             Assert.False(analysis.BrowsersAreClean());
             Assert.False(analysis.SystemIsClean());

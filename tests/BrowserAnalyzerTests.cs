@@ -73,6 +73,11 @@ namespace Tests
             EachFileTurns(() => browser.DownloadedFilesEmpty, Path.Combine(profile, "downloads.rdf"));
             Assert.Equal(new[] { MozillaCache(home) + "/", profile }, Slashed(browser.MonitoringPathList));
 
+            // Before the first run there is no profiles.ini: every check reads empty.
+            File.Delete(Path.Combine(AppData, home, "profiles.ini"));
+            Assert.True(browser.AutoCompleteEmpty && browser.CacheEmpty && browser.FavoritesListEmpty && browser.HistoryEmpty
+                && browser.CookiesEmpty && browser.DownloadedFilesEmpty);
+
             FindsUntilRemoved(browser, program);
         }
 

@@ -38,6 +38,7 @@ namespace Options
                     monitor = true;
                 }
             }
+            if (reg != null) reg.Close();
             return monitor;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options");
@@ -52,6 +53,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         public Int32 WipeMethod { get {
@@ -76,6 +78,7 @@ namespace Options
                     wipemethod = 0;
                 }
             }
+            if (reg != null) reg.Close();
             return wipemethod;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options");
@@ -86,6 +89,7 @@ namespace Options
                     reg.SetValue("WipeMethod", value, RegistryValueKind.DWord);
                 } catch {
                 }
+                reg.Close();
             }
         } }
         public Int32 WipeCount { get {
@@ -110,6 +114,7 @@ namespace Options
                     wipeCount = 1;
                 }
             }
+            if (reg != null) reg.Close();
             return wipeCount;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options");
@@ -119,6 +124,7 @@ namespace Options
                     reg.SetValue("WipeCount", value, RegistryValueKind.DWord);
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -145,6 +151,7 @@ namespace Options
                     autoStart = false;
                 }
             }
+            if (reg != null) reg.Close();
             return autoStart;
         } set {
             // The Run key is opened writable but never created; if it is missing, the setter does
@@ -166,6 +173,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -192,6 +200,7 @@ namespace Options
                     panicKey = true;
                 }
             }
+            if (reg != null) reg.Close();
             return panicKey;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options");
@@ -206,6 +215,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         public Boolean SafePanicKeyEnabled { get {
@@ -231,6 +241,7 @@ namespace Options
                     safePanicKey = false;
                 }
             }
+            if (reg != null) reg.Close();
             return safePanicKey;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options");
@@ -245,6 +256,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         public Boolean CleanBrowsersKeyEnabled { get {
@@ -269,6 +281,7 @@ namespace Options
                     cleanBrowsersKeyEnabled = false;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanBrowsersKeyEnabled;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options");
@@ -283,6 +296,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         public Boolean CleanWindowsKeyEnabled { get {
@@ -307,6 +321,7 @@ namespace Options
                     cleanWindowsKeyEnabled = false;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanWindowsKeyEnabled;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options");
@@ -321,6 +336,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
     }

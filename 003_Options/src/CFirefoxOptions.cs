@@ -27,6 +27,7 @@ namespace Options
                 // true.
                 monitor = true;
             }
+            if (reg != null) reg.Close();
             return monitor;
         } set {
             // Creates the Firefox key if needed. This is the only path by which Monitor itself
@@ -45,6 +46,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -71,6 +73,7 @@ namespace Options
                     cleanFavorites = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanFavorites;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Firefox");
@@ -85,6 +88,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -110,6 +114,7 @@ namespace Options
                     cleanCookies = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanCookies;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Firefox");
@@ -124,6 +129,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -149,6 +155,7 @@ namespace Options
                     cleanHistory = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanHistory;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Firefox");
@@ -163,6 +170,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -188,6 +196,7 @@ namespace Options
                     cleanCache = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanCache;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Firefox");
@@ -202,6 +211,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -228,6 +238,7 @@ namespace Options
                     cleanAutoFill = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanAutoFill;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Firefox");
@@ -242,6 +253,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
     }

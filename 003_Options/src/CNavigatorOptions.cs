@@ -47,6 +47,7 @@ namespace Options
 					}
 				}
 
+				if (loKey != null) loKey.Close();
 				return bMonitor;
 			}
 			set
@@ -73,6 +74,7 @@ namespace Options
 					catch
 					{
 					}
+					loKey.Close();
 				}
 			}
 		}
@@ -112,6 +114,7 @@ namespace Options
 					}
 				}
 
+				if (loKey != null) loKey.Close();
 				return bCleanFavorites;
 			}
 			set
@@ -133,6 +136,7 @@ namespace Options
 					catch
 					{
 					}
+					loKey.Close();
 				}
 			}
 		}
@@ -170,6 +174,7 @@ namespace Options
 					}
 				}
 
+				if (loKey != null) loKey.Close();
 				return bCleanCookies;
 			}
 			set
@@ -191,6 +196,7 @@ namespace Options
 					catch
 					{
 					}
+					loKey.Close();
 				}
 			}
 		}
@@ -228,6 +234,7 @@ namespace Options
 					}
 				}
 
+				if (loKey != null) loKey.Close();
 				return bCleanHistory;
 			}
 			set
@@ -249,6 +256,7 @@ namespace Options
 					catch
 					{
 					}
+					loKey.Close();
 				}
 			}
 		}
@@ -286,6 +294,7 @@ namespace Options
 					}
 				}
 
+				if (loKey != null) loKey.Close();
 				return bCleanCache;
 			}
 			set
@@ -307,6 +316,7 @@ namespace Options
 					catch
 					{
 					}
+					loKey.Close();
 				}
 			}
 		}
@@ -347,6 +357,7 @@ namespace Options
 					}
 				}
 
+				if (loKey != null) loKey.Close();
 				return bCleanAutoFill;
 			}
 			set
@@ -370,6 +381,7 @@ namespace Options
 					catch
 					{
 					}
+					loKey.Close();
 				}
 			}
 		}

@@ -35,6 +35,7 @@ namespace Options
                     monitor = true;
                 }
             }
+            if (reg != null) reg.Close();
             return monitor;
         } set {
             // CreateSubKey returns the existing key writable or creates it, so a set works on a
@@ -52,6 +53,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -77,6 +79,7 @@ namespace Options
                     cleanFavorites = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanFavorites;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Opera");
@@ -91,6 +94,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -116,6 +120,7 @@ namespace Options
                     cleanCookies = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanCookies;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Opera");
@@ -130,6 +135,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -155,6 +161,7 @@ namespace Options
                     cleanHistory = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanHistory;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Opera");
@@ -169,6 +176,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -194,6 +202,7 @@ namespace Options
                     cleanCache = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanCache;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Opera");
@@ -208,6 +217,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -234,6 +244,7 @@ namespace Options
                     cleanAutoFill = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanAutoFill;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Opera");
@@ -248,6 +259,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
     }

@@ -36,6 +36,7 @@ namespace Options
                     monitor = true;
                 }
             }
+            if (reg != null) reg.Close();
             return monitor;
         } set {
             // CreateSubKey opens an existing key for writing or creates a missing one, so the
@@ -54,6 +55,7 @@ namespace Options
                     }
                 }catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -80,6 +82,7 @@ namespace Options
                     cleanFavorites = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanFavorites;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Safari");
@@ -94,6 +97,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -119,6 +123,7 @@ namespace Options
                     cleanCookies = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanCookies;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Safari");
@@ -133,6 +138,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -158,6 +164,7 @@ namespace Options
                     cleanHistory = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanHistory;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Safari");
@@ -172,6 +179,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -197,6 +205,7 @@ namespace Options
                     cleanCache = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanCache;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Safari");
@@ -211,6 +220,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
         } }
         /// <summary>
@@ -237,6 +247,7 @@ namespace Options
                     cleanAutoFill = true;
                 }
             }
+            if (reg != null) reg.Close();
             return cleanAutoFill;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options\\Safari");
@@ -251,6 +262,7 @@ namespace Options
                     }
                 } catch {
                 }
+                reg.Close();
             }
 
         } }

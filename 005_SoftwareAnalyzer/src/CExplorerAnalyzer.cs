@@ -22,6 +22,7 @@ namespace SoftwareAnalyzer
                 if (regK != null)
                 {
                     string path = (string)regK.GetValue(null);
+                    regK.Close();
                     if (System.IO.File.Exists(path))
                         return true;
                 }
@@ -41,6 +42,7 @@ namespace SoftwareAnalyzer
                 if (regK != null)
                 {
                     string path = (string)regK.GetValue(null);
+                    regK.Close();
                     if (System.IO.File.Exists(path))
                     {
                         FileVersionInfo iver = FileVersionInfo.GetVersionInfo(path);
@@ -60,6 +62,7 @@ namespace SoftwareAnalyzer
                 if (regK != null)
                 {
                     string path = (string)regK.GetValue(null);
+                    regK.Close();
                     if (System.IO.File.Exists(path))
                     {
                         FileVersionInfo iver = FileVersionInfo.GetVersionInfo(path);
@@ -78,6 +81,7 @@ namespace SoftwareAnalyzer
                 if (regK != null)
                 {
                     string path = (string)regK.GetValue(null);
+                    regK.Close();
                     if (System.IO.File.Exists(path))
                     {
                         FileVersionInfo iver = FileVersionInfo.GetVersionInfo(path);

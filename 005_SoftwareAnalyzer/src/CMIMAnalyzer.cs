@@ -58,8 +58,7 @@ namespace SoftwareAnalyzer
                         string pwd_for_MSNMSG_exe = (string)Name_MSNMSG.GetValue(null);
                         if (File.Exists(pwd_for_MSNMSG_exe))
                         {
-                            // This early return skips the Close call below, leaving the key to be
-                            // released by finalization.
+                            Name_MSNMSG.Close();
                             return true;
                         }
                     }

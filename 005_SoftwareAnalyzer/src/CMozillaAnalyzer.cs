@@ -28,7 +28,8 @@ namespace SoftwareAnalyzer
 
         /// <summary>
         /// Only section "Profile0" is read, so traces in other profiles are never seen; the Path
-        /// value is taken as relative to the Navigator folder.
+        /// value is taken as relative to the Navigator folder. A missing profiles.ini or key gives
+        /// null, so the paths point into the Navigator folder itself and the checks read empty.
         /// </summary>
         private string ProfileName
         {
@@ -36,9 +37,7 @@ namespace SoftwareAnalyzer
             {
                 Ini ini = new Ini();
                 ini.Name = PathToProfile;
-                // ToString is called on the value with no null check, so a missing profiles.ini or
-                // missing key stops every path getter that depends on ProfileName.
-                string name = ini.GetValue("Profile0", "Path").ToString();
+                string name = ini.GetValue("Profile0", "Path")?.ToString();
                 return name;
             }
         }
@@ -137,6 +136,7 @@ namespace SoftwareAnalyzer
                 if (regK != null)
                 {
                     string path = (string)regK.GetValue(null);
+                    regK.Close();
                     if (System.IO.File.Exists(path))
                         return true;
                 }
@@ -153,6 +153,7 @@ namespace SoftwareAnalyzer
                 if (regK != null)
                 {
                     string path = (string)regK.GetValue(null);
+                    regK.Close();
                     if (System.IO.File.Exists(path))
                     {
                         FileVersionInfo iver = FileVersionInfo.GetVersionInfo(path);
@@ -172,6 +173,7 @@ namespace SoftwareAnalyzer
                 if (regK != null)
                 {
                     string path = (string)regK.GetValue(null);
+                    regK.Close();
                     if (System.IO.File.Exists(path))
                     {
                         FileVersionInfo iver = FileVersionInfo.GetVersionInfo(path);
@@ -190,6 +192,7 @@ namespace SoftwareAnalyzer
                 if (regK != null)
                 {
                     string path = (string)regK.GetValue(null);
+                    regK.Close();
                     if (System.IO.File.Exists(path))
                     {
                         FileVersionInfo iver = FileVersionInfo.GetVersionInfo(path);
@@ -337,8 +340,8 @@ namespace SoftwareAnalyzer
         }
 
         /// <summary>
-        /// Reads only "Profile0"; fails the same way as the Navigator version when profiles.ini or
-        /// the key is absent.
+        /// Reads only "Profile0"; gives null the same way as the Navigator version when
+        /// profiles.ini or the key is absent.
         /// </summary>
         private string ProfileName
         {
@@ -346,7 +349,7 @@ namespace SoftwareAnalyzer
             {
                 Ini ini = new Ini();
                 ini.Name = PathToProfile;
-                string name = ini.GetValue("Profile0", "Path").ToString();
+                string name = ini.GetValue("Profile0", "Path")?.ToString();
                 return name;
             }
         }
@@ -445,6 +448,7 @@ namespace SoftwareAnalyzer
                 if (regK != null)
                 {
                     string path = (string)regK.GetValue(null);
+                    regK.Close();
                     if (System.IO.File.Exists(path))
                         return true;
                 }
@@ -461,6 +465,7 @@ namespace SoftwareAnalyzer
                 if (regK != null)
                 {
                     string path = (string)regK.GetValue(null);
+                    regK.Close();
                     if (System.IO.File.Exists(path))
                     {
                         FileVersionInfo iver = FileVersionInfo.GetVersionInfo(path);
@@ -480,6 +485,7 @@ namespace SoftwareAnalyzer
                 if (regK != null)
                 {
                     string path = (string)regK.GetValue(null);
+                    regK.Close();
                     if (System.IO.File.Exists(path))
                     {
                         FileVersionInfo iver = FileVersionInfo.GetVersionInfo(path);
@@ -498,6 +504,7 @@ namespace SoftwareAnalyzer
                 if (regK != null)
                 {
                     string path = (string)regK.GetValue(null);
+                    regK.Close();
                     if (System.IO.File.Exists(path))
                     {
                         FileVersionInfo iver = FileVersionInfo.GetVersionInfo(path);

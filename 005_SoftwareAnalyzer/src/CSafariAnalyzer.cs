@@ -130,6 +130,7 @@ namespace SoftwareAnalyzer
 				if (regInstallPath != null)				
 				{
 					string strSafariCommandPath = regInstallPath.GetValue(null).ToString();					
+					regInstallPath.Close();
 					// The command value may be wrapped in double quotes, which File.Exists would
 					// not accept, so the quotes are trimmed first.
 					strSafariCommandPath = strSafariCommandPath.Trim(new char[]{'"'});
@@ -157,6 +158,7 @@ namespace SoftwareAnalyzer
 				{
 					int VersionNumber;
 					string strFirefoxPath = regFirefoxAppath.GetValue(null).ToString().Trim(new char[]{'"'});
+					regFirefoxAppath.Close();
 					if (File.Exists(strFirefoxPath))
 					{
 						FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strFirefoxPath);
@@ -180,6 +182,7 @@ namespace SoftwareAnalyzer
 				{
 					int VersionNumber;
 					string strFirefoxPath = regFirefoxAppath.GetValue(null).ToString().Trim(new char[]{'"'});
+					regFirefoxAppath.Close();
 					if (File.Exists(strFirefoxPath))
 					{
 						FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strFirefoxPath);
@@ -203,6 +206,7 @@ namespace SoftwareAnalyzer
 				{
 					int VersionNumber;
 					string strFirefoxPath = regFirefoxAppath.GetValue(null).ToString().Trim(new char[]{'"'});
+					regFirefoxAppath.Close();
 					if (File.Exists(strFirefoxPath))
 					{
 						FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strFirefoxPath);

@@ -50,6 +50,7 @@ namespace SoftwareAnalyzer
                         regK.Close();
                         return false;
                     }
+                    regK.Close();
                 }
                 regK = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\ComDlg32\\LastVisitedPidlMRU");
                 if (regK != null)
@@ -59,6 +60,7 @@ namespace SoftwareAnalyzer
                         regK.Close();
                         return false;
                     }
+                    regK.Close();
                 }
                 regK = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\ComDlg32\\OpenSavePidlMRU");
                 if (regK != null)
@@ -70,6 +72,7 @@ namespace SoftwareAnalyzer
                         regK.Close();
                         return false;
                     }
+                    regK.Close();
                 }
                 return true;
             }
@@ -97,6 +100,7 @@ namespace SoftwareAnalyzer
                         regK.Close();
                         return false;
                     }
+                    regK.Close();
                 }
                 return true;
             }

@@ -25,6 +25,7 @@ namespace SoftwareAnalyzer
 					try
 					{
 						strPathToYIM = (string)regSoftware.GetValue(null);					
+						regSoftware.Close();
 						// Keeps all but the last 19 characters (Length - 1 - 18). For example, a
 						// 30-character value keeps its first 11 characters.
 						strPathToYIM = strPathToYIM.Remove(strPathToYIM.Length - 1 - 18);						
@@ -100,6 +101,7 @@ namespace SoftwareAnalyzer
 				{
 					if (regKey.GetSubKeyNames().Length != 0)
 					{
+						regKey.Close();
 						return false;
 					}
 					else
@@ -129,12 +131,16 @@ namespace SoftwareAnalyzer
 					try
 					{
 						string strPathToYIM = (string)regSoftware.GetValue(null);					
-						if (File.Exists(strPathToYIM)) return true;
+						if (File.Exists(strPathToYIM))
+						{
+							regSoftware.Close();
+							return true;
+						}
 					}
 
 					catch
 					{
-						// An exception here returns early, so the key is not closed on this path.
+						regSoftware.Close();
 						return false;
 					}
 
@@ -160,11 +166,13 @@ namespace SoftwareAnalyzer
 						if (File.Exists(strPathToYIM))
 						{							
 							FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strPathToYIM);
+							regSoftware.Close();
 							return fileVersionInfo.FileMajorPart;
 						}					
 					}
 					catch
 					{
+						regSoftware.Close();
 						return 0;
 					}
 					regSoftware.Close();
@@ -189,11 +197,13 @@ namespace SoftwareAnalyzer
 						if (File.Exists(strPathToYIM)) 
 						{							
 							FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strPathToYIM);
+							regSoftware.Close();
 							return fileVersionInfo.FileMinorPart;
 						}
 					}
 
 					catch	{
+						regSoftware.Close();
 						return 0;
 							}
 

@@ -17,15 +17,15 @@ namespace Options
         /// true.
         /// </summary>
         public Boolean CleanOnWindowsShutdown { get {
-            Boolean monitor = true;
+            Boolean cleanOnWindowsShutdown = true;
             RegistryKey reg = Registry.CurrentUser.OpenSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options");
             if (reg != null) {
                 try {
                     Int32 value = (Int32)reg.GetValue("CleanOnLogOut");
-                    if (value != 1) monitor = false;
+                    if (value != 1) cleanOnWindowsShutdown = false;
                 } catch {
                     //error reading registry, either non-existent or bad value, so set to true
-                    monitor = true;
+                    cleanOnWindowsShutdown = true;
                 }
             }
             else {
@@ -35,11 +35,11 @@ namespace Options
                 // it raises reaches the caller rather than yielding the default.
                 if (reg != null) {
                     // we have created key succesfully, value should be true
-                    monitor = true;
+                    cleanOnWindowsShutdown = true;
                 }
             }
             if (reg != null) reg.Close();
-            return monitor;
+            return cleanOnWindowsShutdown;
         } set {
             RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software\\Selsatec\\PrivacyCaretaker\\Options");
             if (reg != null) {

@@ -47,28 +47,28 @@ namespace SoftwareAnalyzer
         {
             get
             {
-                bool yes = false;
+                bool exists = false;
                 // Presence needs the MSNMSGR.EXE App Paths key and an existing executable; any
                 // exception while reading counts as not present.
-                RegistryKey Name_MSNMSG = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\MSNMSGR.EXE");
-                if (Name_MSNMSG != null)
+                RegistryKey regMessenger = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\MSNMSGR.EXE");
+                if (regMessenger != null)
                 {
                     try
                     {
-                        string pwd_for_MSNMSG_exe = (string)Name_MSNMSG.GetValue(null);
-                        if (File.Exists(pwd_for_MSNMSG_exe))
+                        string pathToMessenger = (string)regMessenger.GetValue(null);
+                        if (File.Exists(pathToMessenger))
                         {
-                            Name_MSNMSG.Close();
+                            regMessenger.Close();
                             return true;
                         }
                     }
                     catch
                     {
-                        yes = false;
+                        exists = false;
                     }
-                    Name_MSNMSG.Close();
+                    regMessenger.Close();
                 }
-                return yes;
+                return exists;
             }
         }
 
@@ -80,23 +80,23 @@ namespace SoftwareAnalyzer
             get
             {
                 int output = 0;
-                RegistryKey Name_MSNMSG = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\MSNMSGR.EXE");
-                if (Name_MSNMSG != null)
+                RegistryKey regMessenger = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\MSNMSGR.EXE");
+                if (regMessenger != null)
                 {
                     try
                     {
-                        string pwd_for_MSNMSG_exe = (string)Name_MSNMSG.GetValue(null);
-                        if (File.Exists(pwd_for_MSNMSG_exe))
+                        string pathToMessenger = (string)regMessenger.GetValue(null);
+                        if (File.Exists(pathToMessenger))
                         {                          
-                            FileVersionInfo qbit = FileVersionInfo.GetVersionInfo(pwd_for_MSNMSG_exe);
-                            output = qbit.FileMajorPart;
+                            FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(pathToMessenger);
+                            output = fileVersionInfo.FileMajorPart;
                         }
                     }
                     catch
                     {
                         output = 0;
                     }
-                    Name_MSNMSG.Close();
+                    regMessenger.Close();
                 }
                 return output;
             }
@@ -107,23 +107,23 @@ namespace SoftwareAnalyzer
             get
             {
                 int output = 0;
-                RegistryKey Name_MSNMSG = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\MSNMSGR.EXE");
-                if (Name_MSNMSG != null)
+                RegistryKey regMessenger = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\MSNMSGR.EXE");
+                if (regMessenger != null)
                 {
                     try
                     {
-                        string pwd_for_MSNMSG_exe = (string)Name_MSNMSG.GetValue(null);
-                        if (File.Exists(pwd_for_MSNMSG_exe))
+                        string pathToMessenger = (string)regMessenger.GetValue(null);
+                        if (File.Exists(pathToMessenger))
                         {
-                            FileVersionInfo qbit = FileVersionInfo.GetVersionInfo(pwd_for_MSNMSG_exe);
-                            output = qbit.FileMinorPart;
+                            FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(pathToMessenger);
+                            output = fileVersionInfo.FileMinorPart;
                         }
                     }
                     catch
                     {
                         output = 0;
                     }
-                    Name_MSNMSG.Close();
+                    regMessenger.Close();
                 }
                 return output;
             }

@@ -241,9 +241,9 @@ namespace SoftwareAnalyzer
         {
             get
             {
-                foreach (string custom in PathToFavorites)
+                foreach (string favorite in PathToFavorites)
                 {
-                    if (File.Exists(custom))
+                    if (File.Exists(favorite))
                         return false;
                 }
                 return true;
@@ -551,9 +551,9 @@ namespace SoftwareAnalyzer
         {
             get 
             {
-                foreach(string custom in PathToFavorites)
+                foreach(string favorite in PathToFavorites)
                 {
-                    if (File.Exists(custom))
+                    if (File.Exists(favorite))
                         return false;
                 }
                 return true;

@@ -153,15 +153,15 @@ namespace SoftwareAnalyzer
 			{
 				// This reads the same command key as Exists; keep the two in step if the lookup
 				// changes.
-				RegistryKey regFirefoxAppath = Registry.LocalMachine.OpenSubKey("Software\\Clients\\StartMenuInternet\\Safari.exe\\Shell\\open\\command");
-				if (regFirefoxAppath != null)
+				RegistryKey regInstallPath = Registry.LocalMachine.OpenSubKey("Software\\Clients\\StartMenuInternet\\Safari.exe\\Shell\\open\\command");
+				if (regInstallPath != null)
 				{
 					int VersionNumber;
-					string strFirefoxPath = regFirefoxAppath.GetValue(null).ToString().Trim(new char[]{'"'});
-					regFirefoxAppath.Close();
-					if (File.Exists(strFirefoxPath))
+					string strSafariCommandPath = regInstallPath.GetValue(null).ToString().Trim(new char[]{'"'});
+					regInstallPath.Close();
+					if (File.Exists(strSafariCommandPath))
 					{
-						FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strFirefoxPath);
+						FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strSafariCommandPath);
 						VersionNumber = fileVersionInfo.FileMajorPart;
 						return VersionNumber;
 					}
@@ -177,15 +177,15 @@ namespace SoftwareAnalyzer
 		{
 			get			
 			{
-				RegistryKey regFirefoxAppath = Registry.LocalMachine.OpenSubKey("Software\\Clients\\StartMenuInternet\\Safari.exe\\Shell\\open\\command");
-				if (regFirefoxAppath != null)
+				RegistryKey regInstallPath = Registry.LocalMachine.OpenSubKey("Software\\Clients\\StartMenuInternet\\Safari.exe\\Shell\\open\\command");
+				if (regInstallPath != null)
 				{
 					int VersionNumber;
-					string strFirefoxPath = regFirefoxAppath.GetValue(null).ToString().Trim(new char[]{'"'});
-					regFirefoxAppath.Close();
-					if (File.Exists(strFirefoxPath))
+					string strSafariCommandPath = regInstallPath.GetValue(null).ToString().Trim(new char[]{'"'});
+					regInstallPath.Close();
+					if (File.Exists(strSafariCommandPath))
 					{
-						FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strFirefoxPath);
+						FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strSafariCommandPath);
 						VersionNumber = fileVersionInfo.FileMinorPart;
 						return VersionNumber;
 					}
@@ -201,15 +201,15 @@ namespace SoftwareAnalyzer
 		{
 			get
 			{
-				RegistryKey regFirefoxAppath = Registry.LocalMachine.OpenSubKey("Software\\Clients\\StartMenuInternet\\Safari.exe\\Shell\\open\\command");
-				if (regFirefoxAppath != null)
+				RegistryKey regInstallPath = Registry.LocalMachine.OpenSubKey("Software\\Clients\\StartMenuInternet\\Safari.exe\\Shell\\open\\command");
+				if (regInstallPath != null)
 				{
 					int VersionNumber;
-					string strFirefoxPath = regFirefoxAppath.GetValue(null).ToString().Trim(new char[]{'"'});
-					regFirefoxAppath.Close();
-					if (File.Exists(strFirefoxPath))
+					string strSafariCommandPath = regInstallPath.GetValue(null).ToString().Trim(new char[]{'"'});
+					regInstallPath.Close();
+					if (File.Exists(strSafariCommandPath))
 					{
-						FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strFirefoxPath);
+						FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strSafariCommandPath);
 						VersionNumber = fileVersionInfo.FileBuildPart;
 						return VersionNumber;
 					}

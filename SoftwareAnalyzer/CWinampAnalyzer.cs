@@ -16,27 +16,27 @@ namespace SoftwareAnalyzer
         {
             get 
             {
-				bool yes = false;
-                RegistryKey wPwd = Registry.CurrentUser.OpenSubKey("Software\\Winamp");
-                if (wPwd != null)
+				bool exists = false;
+                RegistryKey regWinamp = Registry.CurrentUser.OpenSubKey("Software\\Winamp");
+                if (regWinamp != null)
                 {
 					try
 					{
-						string wPath = (string)wPwd.GetValue(null);
+						string wPath = (string)regWinamp.GetValue(null);
 						// The executable name is appended to the stored folder, so the value must
 						// hold a folder path without a trailing separator.
 						if (File.Exists(wPath + "\\Winamp.exe"))
 						{
-							yes = true;
+							exists = true;
 						}
 					}
 					catch
 					{
-						yes = false;
+						exists = false;
                     }
-                    wPwd.Close();
+                    regWinamp.Close();
                 }
-                return yes;
+                return exists;
             }
         }
 
@@ -45,23 +45,23 @@ namespace SoftwareAnalyzer
             get 
             {
 				int output = 0;
-                RegistryKey wPwd = Registry.CurrentUser.OpenSubKey("Software\\Winamp");
-                if (wPwd != null)
+                RegistryKey regWinamp = Registry.CurrentUser.OpenSubKey("Software\\Winamp");
+                if (regWinamp != null)
                 {
 					try
 					{
-						string wPath = (string)wPwd.GetValue(null);
+						string wPath = (string)regWinamp.GetValue(null);
 						if (File.Exists(wPath + "\\Winamp.exe"))
 						{
-							FileVersionInfo won = FileVersionInfo.GetVersionInfo(wPath + "\\Winamp.exe");
-							output = won.FileMajorPart;
+							FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(wPath + "\\Winamp.exe");
+							output = fileVersionInfo.FileMajorPart;
 						}
 					}
 					catch
 					{
 						output = 0;
                     }
-                    wPwd.Close();
+                    regWinamp.Close();
                 }
                 return output;
             }
@@ -72,23 +72,23 @@ namespace SoftwareAnalyzer
             get 
             {
                 int output = 0;
-                RegistryKey wPwd = Registry.CurrentUser.OpenSubKey("Software\\Winamp");
-                if (wPwd != null)
+                RegistryKey regWinamp = Registry.CurrentUser.OpenSubKey("Software\\Winamp");
+                if (regWinamp != null)
                 {
 					try
 					{
-						string wPath = (string)wPwd.GetValue(null);
+						string wPath = (string)regWinamp.GetValue(null);
 						if (File.Exists(wPath + "\\Winamp.exe"))
 						{
-							FileVersionInfo won = FileVersionInfo.GetVersionInfo(wPath + "\\Winamp.exe");
-							output = won.FileMinorPart;
+							FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(wPath + "\\Winamp.exe");
+							output = fileVersionInfo.FileMinorPart;
 						}
 					}
 					catch
 					{
 						output = 0;
                     }
-                    wPwd.Close();
+                    regWinamp.Close();
                 }
                 return output;
             }

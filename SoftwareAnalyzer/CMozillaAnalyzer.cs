@@ -37,8 +37,7 @@ namespace SoftwareAnalyzer
             {
                 Ini ini = new Ini();
                 ini.Name = PathToProfile;
-                string name = ini.GetValue("Profile0", "Path")?.ToString();
-                return name;
+                return ini.GetValue("Profile0", "Path")?.ToString();
             }
         }
 
@@ -349,8 +348,7 @@ namespace SoftwareAnalyzer
             {
                 Ini ini = new Ini();
                 ini.Name = PathToProfile;
-                string name = ini.GetValue("Profile0", "Path")?.ToString();
-                return name;
+                return ini.GetValue("Profile0", "Path")?.ToString();
             }
         }
 

@@ -156,14 +156,12 @@ namespace SoftwareAnalyzer
 				RegistryKey regInstallPath = Registry.LocalMachine.OpenSubKey("Software\\Clients\\StartMenuInternet\\Safari.exe\\Shell\\open\\command");
 				if (regInstallPath != null)
 				{
-					int VersionNumber;
 					string strSafariCommandPath = regInstallPath.GetValue(null).ToString().Trim(new char[]{'"'});
 					regInstallPath.Close();
 					if (File.Exists(strSafariCommandPath))
 					{
 						FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strSafariCommandPath);
-						VersionNumber = fileVersionInfo.FileMajorPart;
-						return VersionNumber;
+						return fileVersionInfo.FileMajorPart;
 					}
 				}
 				return 0;
@@ -180,14 +178,12 @@ namespace SoftwareAnalyzer
 				RegistryKey regInstallPath = Registry.LocalMachine.OpenSubKey("Software\\Clients\\StartMenuInternet\\Safari.exe\\Shell\\open\\command");
 				if (regInstallPath != null)
 				{
-					int VersionNumber;
 					string strSafariCommandPath = regInstallPath.GetValue(null).ToString().Trim(new char[]{'"'});
 					regInstallPath.Close();
 					if (File.Exists(strSafariCommandPath))
 					{
 						FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strSafariCommandPath);
-						VersionNumber = fileVersionInfo.FileMinorPart;
-						return VersionNumber;
+						return fileVersionInfo.FileMinorPart;
 					}
 				}
 				return 0;
@@ -204,14 +200,12 @@ namespace SoftwareAnalyzer
 				RegistryKey regInstallPath = Registry.LocalMachine.OpenSubKey("Software\\Clients\\StartMenuInternet\\Safari.exe\\Shell\\open\\command");
 				if (regInstallPath != null)
 				{
-					int VersionNumber;
 					string strSafariCommandPath = regInstallPath.GetValue(null).ToString().Trim(new char[]{'"'});
 					regInstallPath.Close();
 					if (File.Exists(strSafariCommandPath))
 					{
 						FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(strSafariCommandPath);
-						VersionNumber = fileVersionInfo.FileBuildPart;
-						return VersionNumber;
+						return fileVersionInfo.FileBuildPart;
 					}
 				}
 				return 0;

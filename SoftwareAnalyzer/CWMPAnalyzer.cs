@@ -11,7 +11,7 @@ namespace SoftwareAnalyzer
 	/// </summary>
 	public class CWMPAnalyzer: IOtherAnalyzer
 	{
-		#region IWMPAnalyzer Members
+		#region IOtherAnalyzer Members
 		/// <summary>
 		/// The player counts as installed only when WMPlayer.exe exists in the registered
 		/// installation directory.

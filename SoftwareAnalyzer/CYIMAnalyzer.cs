@@ -70,7 +70,7 @@ namespace SoftwareAnalyzer
 		}
 
 		#endregion
-		#region IYIMAnalyzer Members
+		#region IIMAnalyzer Members
 
 		/// <summary>
 		/// Any one of the three folders holding files counts as a trace; they are checked in order
